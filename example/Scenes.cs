@@ -320,7 +320,7 @@ public static class Scenes
         piece.nextPoint = Obj("NextPoint", g.transform, 24, 0).transform;
         piece.needMoreBgObject = Box(Obj("Marker", g.transform, 12, 5), 1, 20, true);
         piece.needMoreBgObject.AddComponent<NeedMoreBackground>();
-        piece.enemyPos = new[] { 6f, 10f, 14f, 18f, 22f }.Select(x => Obj("EnemyPoint", g.transform, x, 2.5f).transform).ToArray();
+        piece.enemyPos = new[] { 4f, 8f, 11f, 14f, 18f, 22f }.Select(x => Obj("EnemyPoint", g.transform, x, 2.5f).transform).ToArray();
         return g;
     }
 }

@@ -70,7 +70,8 @@ public class Controller2D : MonoBehaviour
     void _horizontalCollisions(ref Vector2 moveAmount)
     {
         Bounds bounds = _innerBounds();
-        float rayLength = Mathf.Max(Mathf.Abs(moveAmount.x), skinWidth) + skinWidth;
+        // Reaches a little past the skin, so a wall just touched is still found when standing still.
+        float rayLength = Mathf.Max(Mathf.Abs(moveAmount.x), 2 * skinWidth) + skinWidth;
         float originX = _faceDir > 0 ? bounds.max.x : bounds.min.x;
 
         for (int i = 0; i < horizontalRayCount; i++)
