@@ -16,7 +16,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { _values[name] = value; }
         public bool GetBool(string name) { return _values.TryGetValue(name, out object v) && (bool)v; }
         public void SetFloat(string name, float value) { _values[name] = value; }
-        public float GetFloat(string name) { return _values.TryGetValue(name, out object v) ? (float)v : 0; }
     }
 
     public class AudioClip : Object

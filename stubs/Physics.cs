@@ -59,7 +59,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Transform transform { get { return collider?.transform; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 

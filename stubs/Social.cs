@@ -78,7 +78,6 @@ namespace UnityEngine
 
         public bool isDone { get { return _request.IsCompleted; } }
         public string error { get { return _request.IsFaulted ? _request.Exception.InnerException.Message : null; } }
-        public string text { get { return _request.IsCompletedSuccessfully ? _request.Result : ""; } }
         public override bool keepWaiting { get { return !isDone; } }
     }
 }
