@@ -736,7 +736,7 @@ public class Player : MonoBehaviour
 
 	public void RespawnAt(Vector2 pos)
 	{
-		playerSpriteObject.position = pos;
+		transform.position = pos;
 		isPlaying = true;
 		Health = maxHealth;
 		ResetAnimation ();

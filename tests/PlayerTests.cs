@@ -185,4 +185,15 @@ public class PlayerTests : SceneTest
         Do("click Player SkillAttack3");
         Assert.Equal(1, StatisticManager.numOfSkill3);
     }
+
+    [Fact]
+    public void AKilledPlayerRespawnsWholeAtTheCheckpoint()
+    {
+        Do("load Game", "wait 20", "click Player Kill", "wait 30");
+        P.RespawnAt(new Vector2(3, 0));
+        Do("wait 60");
+        Assert.Equal(3, P.getX(), 2);
+        Assert.Equal(P.transform.position, P.playerSpriteObject.position);
+        Assert.True(P.isPlaying && P.controller.collisions.below);
+    }
 }
