@@ -129,8 +129,8 @@ public class Boss : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other)
     {
         // While set, every hit is ignored, projectiles included; only god-mode contact and sword
-        // hits open this window.
-        if (_isReceivingHurt)
+        // hits open this window. A boss already brought to zero ignores further hits too.
+        if (_isReceivingHurt || health <= 0)
             return;
         string tag = other.gameObject.tag;
         int damage;
