@@ -32,32 +32,32 @@ public class EffectManager : MonoBehaviour
 
     public void showFloodEffect(Vector3 pos)
     {
-        GameObject effect = Instantiate(floodEffect, pos, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(floodEffect, pos, Quaternion.identity);
         Destroy(effect, 0.5f);
     }
 
     public void showFloodEffectSmall(Vector3 pos)
     {
-        GameObject effect = Instantiate(floodEffectSmall, pos, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(floodEffectSmall, pos, Quaternion.identity);
         Destroy(effect, 0.5f);
     }
 
     public void showWeaponHit(Vector3 pos)
     {
-        GameObject effect = Instantiate(weaponHit, pos, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(weaponHit, pos, Quaternion.identity);
         Destroy(effect, 0.4f);
     }
 
 
     public void showExplosionEffect(Vector3 pos)
     {
-        GameObject effect = Instantiate(explosionEffect, pos, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(explosionEffect, pos, Quaternion.identity);
         Destroy(effect, 0.5f);
     }
 
     public void showExplosionEffectBig(Vector3 pos)
     {
-        GameObject effect = Instantiate(explosionEffectBig, pos, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(explosionEffectBig, pos, Quaternion.identity);
         // The big explosion lasts 2 seconds, against 0.4 to 0.5 for the other effects.
         Destroy(effect, 2f);
     }
