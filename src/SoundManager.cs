@@ -26,7 +26,7 @@ public class SoundManager : MonoBehaviour {
 	public AudioClip heroDie = null;
 	public AudioClip dragonRecall = null;
     public AudioClip correctSound = null;
-	private int _eneyDieIndex = 0;
+	private int _enemyDieIndex = 0;
 	public AudioClip[] bgMusics = null;
 	public AudioClip[] bgBosses = null;
 	public AudioClip startGameSound = null;
@@ -265,11 +265,11 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	public void playEnemyDie()
 	{
-		_eneyDieIndex ++;
-		if (_eneyDieIndex > 2)
-			_eneyDieIndex = 0;
+		_enemyDieIndex ++;
+		if (_enemyDieIndex > 2)
+			_enemyDieIndex = 0;
 		
-		_playSFX(enemyDies[_eneyDieIndex]);
+		_playSFX(enemyDies[_enemyDieIndex]);
 	}
 
     public void playHeroHu()
