@@ -492,7 +492,7 @@ public class Player : MonoBehaviour
             NinjaBullet newBullet = Instantiate(dartPrefabs[dartIndex], firePoint.position, Quaternion.identity);
             newBullet.initialize(direction, Vector2.zero);
 
-            StatisticManager.numOfShurienFire ++;
+            StatisticManager.numOfShurikenFire ++;
         }
     }
 

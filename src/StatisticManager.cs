@@ -45,7 +45,7 @@ public static class StatisticManager
         set { PlayerPrefs.SetInt("stat_num_of_sword", value); }
     }
 
-    public static int numOfShurienFire
+    public static int numOfShurikenFire
     {
         get { return PlayerPrefs.GetInt("stat_num_of_shuriken_fire", 0); }
         set { PlayerPrefs.SetInt("stat_num_of_shuriken_fire", value); }

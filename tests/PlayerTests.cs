@@ -147,7 +147,7 @@ public class PlayerTests : SceneTest
         Assert.Equal(0, WeaponManager.instance.getNumberOfShuriken());
         Do("hold W 1");
         Assert.Equal(1, Count("Dart1"));
-        Assert.Equal(1, StatisticManager.numOfShurienFire);
+        Assert.Equal(1, StatisticManager.numOfShurikenFire);
     }
 
     [Fact]
