@@ -66,9 +66,9 @@ public class PlatformManager : MonoBehaviour {
         // Each new piece is placed at the previous piece's nextPoint, so the pieces join end to
         // end.
         GameObject newPlatform = Instantiate(platformBackgroundPrefabs[randomNumber], _nextPoint.position, Quaternion.identity);
-        PlatformBackground nbr = newPlatform.GetComponent<PlatformBackground>();
-        nbr.showNotFirst();
-        _nextPoint = nbr.getNextPoint();
+        PlatformBackground newBackground = newPlatform.GetComponent<PlatformBackground>();
+        newBackground.showNotFirst();
+        _nextPoint = newBackground.getNextPoint();
 
         // The first spawn fills slot 1. Every later spawn destroys the oldest piece and shifts the
         // other down.

@@ -40,9 +40,9 @@ public class PlatformManagerTut : MonoBehaviour {
         // Picks from all prefabs, with no stage filter.
         int randomNumber = Random.Range(0, platformBackgroundPrefabs.Length);
         GameObject newPlatform = Instantiate(platformBackgroundPrefabs[randomNumber], _nextPoint.position, Quaternion.identity);
-        PlatformBackground nbr = newPlatform.GetComponent<PlatformBackground>();
-        nbr.showNotFirst();
-        _nextPoint = nbr.getNextPoint();
+        PlatformBackground newBackground = newPlatform.GetComponent<PlatformBackground>();
+        newBackground.showNotFirst();
+        _nextPoint = newBackground.getNextPoint();
 
         // The same two-piece window as PlatformManager: the oldest piece is destroyed on the third
         // spawn.
